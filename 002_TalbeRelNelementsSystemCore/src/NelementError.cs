@@ -75,8 +75,6 @@ namespace TalbeRel.NelementsSystem.Core
 			// 2 and gets ID 2.
 			this.totalNumberOfNelements = parentNelement.totalNumberOfNelements;
 			// IDs come from the shared count at creation time.
-			// GetIndexOfNelementWithinParentStructure matches on this ID rather than on the object
-			// reference.
 			this.nelementID = parentNelement.totalNumberOfNelements;
 		} // constructor Nelement 2
 		
@@ -199,8 +197,8 @@ namespace TalbeRel.NelementsSystem.Core
 			for (int i = 0; i < parentStructure.Count; i++)
 			{
 				Nelement currentlyReadNelement = (Nelement)parentStructure[i];
-				// Matching is by nelementID. The first entry with an equal ID wins.
-				if (currentlyReadNelement.nelementID == nelementToBeSearchedFor.nelementID)
+				// Matching is by reference, since an ID can repeat after a deletion.
+				if (currentlyReadNelement == nelementToBeSearchedFor)
 					return i;
 			}
 			// Above loop finished without finding ANY nelement, 
@@ -365,7 +363,7 @@ namespace TalbeRel.NelementsSystem.Core
 					}					
 				} // if
 				else
-					newNelement = new Nelement(xmlNodeToBeReadFrom.InnerXml, parentNelement, parentStructureNo);
+					newNelement = new Nelement(xmlNodeToBeReadFrom.InnerText, parentNelement, parentStructureNo);
 			} // if(HasChildNodes == true)
 			else
 				newNelement = new Nelement(xmlNodeToBeReadFrom.InnerXml, parentNelement, parentStructureNo);

@@ -1,10 +1,8 @@
 using System;
-using TalbeRel.MathStuff.GeometryStuff;
 using Microsoft.DirectX;
 using Microsoft.DirectX.Direct3D;
 using TalbeRel.NelementsSystem.Core;
 using System.Collections;
-using TalbeRel.NelementsSystem.LocationsInformation;
 using System.Drawing;
 
 namespace TalbeRel.NelementsSystem.Presentation
