@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using TalbeRel.NelementsSystem.Core;
 using Xunit;
 
@@ -31,30 +32,32 @@ namespace TalbeRel.NelementsSystem.Tests
 			return (ArrayList)nelement.structures[Inside];
 		}
 
-		[Fact]
-		public void BuildingATreeGivesNextIDsAndSharesTheTotal()
+		// Car, with Wheel and Door inside it and Tyre inside Wheel.
+		private static Nelement[] MakeCarWheelDoorTyre()
 		{
 			Nelement car = new Nelement("Car");
 			Nelement wheel = new Nelement("Wheel", car, Inside);
-			Nelement door = new Nelement("Door", car, Inside);
-			Nelement tyre = new Nelement("Tyre", wheel, Inside);
+			return new[] { car, wheel, new Nelement("Door", car, Inside), new Nelement("Tyre", wheel, Inside) };
+		}
 
-			Assert.Equal(new[] { 1, 2, 3, 4 }, new[] { car.nelementID, wheel.nelementID, door.nelementID, tyre.nelementID });
-			Assert.Equal(new[] { 4, 4, 4, 4 }, new[] { car.totalNumberOfNelements, wheel.totalNumberOfNelements, door.totalNumberOfNelements, tyre.totalNumberOfNelements });
+		[Fact]
+		public void BuildingATreeGivesNextIDsAndSharesTheTotal()
+		{
+			Nelement[] tree = MakeCarWheelDoorTyre();
+
+			Assert.Equal(new[] { 1, 2, 3, 4 }, tree.Select(nelement => nelement.nelementID));
+			Assert.Equal(new[] { 4, 4, 4, 4 }, tree.Select(nelement => nelement.totalNumberOfNelements));
 		}
 
 		[Fact]
 		public void DeletingAnEntryLowersTheTotalEverywhere()
 		{
-			Nelement car = new Nelement("Car");
-			Nelement wheel = new Nelement("Wheel", car, Inside);
-			Nelement door = new Nelement("Door", car, Inside);
-			Nelement tyre = new Nelement("Tyre", wheel, Inside);
+			Nelement[] tree = MakeCarWheelDoorTyre();
 
-			door.DeleteThisNelement(car, Inside);
+			tree[2].DeleteThisNelement(tree[0], Inside);
 
-			Assert.Equal(new[] { wheel }, InsideOf(car).ToArray());
-			Assert.Equal(new[] { 3, 3, 3 }, new[] { car.totalNumberOfNelements, wheel.totalNumberOfNelements, tyre.totalNumberOfNelements });
+			Assert.Equal(new[] { tree[1] }, InsideOf(tree[0]).ToArray());
+			Assert.Equal(new[] { 3, 3, 3 }, new[] { tree[0], tree[1], tree[3] }.Select(nelement => nelement.totalNumberOfNelements));
 		}
 
 		[Fact]
