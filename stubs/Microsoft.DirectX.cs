@@ -181,7 +181,7 @@ namespace Microsoft.DirectX.Direct3D
 
 	public class Sprite
 	{
-		public Matrix Transform;
+		public Matrix Transform = Matrix.Identity;
 
 		public Sprite(Device device) { }
 		public void Begin(SpriteFlags flags) { }
@@ -193,9 +193,11 @@ namespace Microsoft.DirectX.Direct3D
 	{
 		public Font(Device device, System.Drawing.Font font) { }
 
+		// The sprite's transform moves the text, as it moves all that the sprite draws.
 		public void DrawText(Sprite sprite, string text, Point position, Color color)
 		{
-			Console.WriteLine("Text " + text + " at " + position + " " + color.Name);
+			float[] at = sprite.Transform.Transform(new Vector3(position.X, position.Y, 0));
+			Console.WriteLine("Text " + text + " at " + new Point((int)at[0], (int)at[1]) + " " + color.Name);
 		}
 	}
 }

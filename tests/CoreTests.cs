@@ -61,14 +61,14 @@ namespace TalbeRel.NelementsSystem.Tests
 		}
 
 		[Fact]
-		public void DeletingAfterAnIDRepeatsRemovesThatEntry()
+		public void AnEntryAddedAfterADeletionGetsANewIDAndDeletingItRemovesIt()
 		{
 			Nelement box = new Nelement("Box");
 			Nelement a = new Nelement("A", box, Inside);
 			Nelement b = new Nelement("B", box, Inside);
 			a.DeleteThisNelement(box, Inside);
 			Nelement c = new Nelement("C", box, Inside);
-			Assert.Equal(b.nelementID, c.nelementID);
+			Assert.NotEqual(b.nelementID, c.nelementID);
 
 			c.DeleteThisNelement(box, Inside);
 

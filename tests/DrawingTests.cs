@@ -69,7 +69,7 @@ namespace TalbeRel.NelementsSystem.Tests
 			string[] lines = Draw(car.DrawNelement);
 
 			Assert.Equal(StructureSphere(Origin, Inside, "Yellow"), lines[5]);
-			Assert.StartsWith("Text inside at {X=", lines[6]);
+			Assert.Equal("Text inside at {X=202,Y=10} White", lines[6]);
 		}
 
 		[Fact]

@@ -46,6 +46,7 @@ namespace TalbeRel.NelementsSystem.Core
 		public Nelement originalParentReference;
 		public int totalNumberOfNelements = 0;
 		public int numberOfChildNelements;
+		private int lastGivenNelementID = 1; // kept up to date in the root only
 
 		private NelementsConstructionHelperTool helperTool;
 		public bool childrenUpdatedWithLatestTotalNelementsCountInCurrentUpdateCycle;
@@ -71,11 +72,14 @@ namespace TalbeRel.NelementsSystem.Core
 			childrenUpdatedWithLatestTotalNelementsCountInCurrentUpdateCycle = false;
 			parentNelement.LinkToNelement(this, parentNelementStructure);
 			// LinkToNelement has already raised the parent's count, so the new node copies the
-			// updated total. For example, a root starts at 1, and its first child makes the total
-			// 2 and gets ID 2.
+			// updated total.
 			this.totalNumberOfNelements = parentNelement.totalNumberOfNelements;
-			// IDs come from the shared count at creation time.
-			this.nelementID = parentNelement.totalNumberOfNelements;
+			// IDs come from the root, which hands out the next one and never gives an ID twice,
+			// also after a deletion. For example, a root has ID 1 and its first child gets ID 2.
+			Nelement rootNelement = parentNelement;
+			while (rootNelement.originalParentReference != null)
+				rootNelement = rootNelement.originalParentReference;
+			this.nelementID = ++rootNelement.lastGivenNelementID;
 		} // constructor Nelement 2
 		
 		private void AttachNelementStructuresForConstructionOfNelement()
@@ -197,8 +201,8 @@ namespace TalbeRel.NelementsSystem.Core
 			for (int i = 0; i < parentStructure.Count; i++)
 			{
 				Nelement currentlyReadNelement = (Nelement)parentStructure[i];
-				// Matching is by reference, since an ID can repeat after a deletion.
-				if (currentlyReadNelement == nelementToBeSearchedFor)
+				// Matching is by nelementID. The first entry with an equal ID wins.
+				if (currentlyReadNelement.nelementID == nelementToBeSearchedFor.nelementID)
 					return i;
 			}
 			// Above loop finished without finding ANY nelement, 

@@ -60,9 +60,8 @@ namespace TalbeRel.NelementsSystem.Presentation
 			{
 				GetNelementStructureLocationOnScreen ();
 				textSprite.Begin (SpriteFlags.AlphaBlend);
-				// The sprite takes the world matrix just set for the mesh, so the hover label is
-				// drawn with the same transform as its sphere.
-				textSprite.Transform = parentNelementsGraphicRepresentation.nelementsDrawingDevice.Transform.World;
+				// The label's position is already in screen pixels, so the sprite must not move it.
+				textSprite.Transform = Matrix.Identity;
 				parentNelementsGraphicRepresentation.textFont.DrawText (textSprite,
 					Enum.GetName (typeof(NelementStructures), nelementStructureNumber), nelementStructureNameLocationOnScreen,
 					Color.White);
@@ -127,7 +126,7 @@ namespace TalbeRel.NelementsSystem.Presentation
 			// moved.
 			GetNelementLocationOnScreen ();
 			textSprite.Begin (SpriteFlags.AlphaBlend);
-			textSprite.Transform = nelementsDrawingDevice.Transform.World;
+			textSprite.Transform = Matrix.Identity;
 			textFont.DrawText (textSprite, representedNelement.nelementName, nelementNameLocationOnScreen, Color.White);
 			textSprite.Flush ();
 			textSprite.End();
