@@ -337,7 +337,7 @@ namespace TalbeRel.NelementsSystem.Core
 			int currentIndex = 0;
 			foreach (var structure in helperTool.nelementStructureNames)
 			{
-				if ((string)structure != null)
+				if (structure != null)
 				{
 					if (((string)structure).Equals(structureName) == true)
 						structureIndex = currentIndex;

@@ -50,7 +50,7 @@ namespace TalbeRel.NelementsSystem.Presentation
 			parentNelementsGraphicRepresentation.nelementsDrawingDevice.Material = nelementStructureMaterial;
 			// TickCount in milliseconds over 500 gives about two radians per second; every sphere
 			// and the icon use the same formula, so they turn in step.
-			float rotationAngle = ((float)Environment.TickCount) / 500f;
+			float rotationAngle = Environment.TickCount / 500f;
 			// Yaw only, applied before translation, so the sphere spins about its own vertical
 			// axis at its location rather than orbiting the scene origin.
 			parentNelementsGraphicRepresentation.nelementsDrawingDevice.Transform.World = Matrix.Multiply(Matrix.RotationYawPitchRoll(-1 * rotationAngle, 0f, 0f), Matrix.Translation(nelementStructureRepresentationOriginLocation));
@@ -118,7 +118,7 @@ namespace TalbeRel.NelementsSystem.Presentation
 		public void DrawNelement()
 		{
 			nelementsDrawingDevice.Material = nelementMaterial;
-			float rotationAngle = ((float)Environment.TickCount) / 500f;
+			float rotationAngle = Environment.TickCount / 500f;
 			nelementsDrawingDevice.Transform.World = Matrix.Multiply(Matrix.RotationYawPitchRoll(-1 * rotationAngle, 0f, 0f), Matrix.Translation(nelementOriginLocation));
 			nelementMesh.DrawSubset(0);
 
@@ -193,7 +193,7 @@ namespace TalbeRel.NelementsSystem.Presentation
 		public void DrawIcon()
 		{
 			iconDrawingDevice.Material = iconMaterial;
-			float rotationAngle = ((float)Environment.TickCount) / 500f;
+			float rotationAngle = Environment.TickCount / 500f;
 			iconDrawingDevice.Transform.World = Matrix.Multiply(Matrix.RotationYawPitchRoll(-1 * rotationAngle, 0f, 0f), Matrix.Translation(iconOriginLocation));
 			addNelementIconMesh.DrawSubset(0);
 		}
